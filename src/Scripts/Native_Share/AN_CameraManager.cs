@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public enum AN_CameraCaptureType : int  {
+	Thumbnail       = 0,
+	FullSizePhoto   = 1
+};
