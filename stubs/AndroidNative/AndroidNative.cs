@@ -92,10 +92,9 @@ public class AndroidInventory {
 //Магазин, который никогда не берёт деньги: покупка возвращается неоплаченной
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager> {
 	public AndroidInventory inventory = new AndroidInventory();
-	List<string> products = new List<string>();
 	Dictionary<string, List<System.Action<CEvent>>> listeners = new Dictionary<string, List<System.Action<CEvent>>>();
 
-	public void addProduct (string SKU) { products.Add(SKU); }
+	public void addProduct (string SKU) { }
 
 	public void addEventListener (string eventName, System.Action<CEvent> handler) {
 		if (!listeners.ContainsKey(eventName)) listeners[eventName] = new List<System.Action<CEvent>>();
