@@ -29,11 +29,7 @@ namespace UnityEngine {
 			var map = new Dictionary<object, object>();
 			GameObject copy = Copy(original, null, map);
 			copy.transform.localPosition = position;
-			foreach (var c in map.Values.OfType<Component>().ToList()) {
-				for (var t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						f.SetValue(c, Map(f.GetValue(c), map));
-			}
+			foreach (var c in map.Values.OfType<Component>().ToList()) Remap(c, map);
 			Engine.Wake(copy);
 			return copy;
 		}
@@ -71,8 +67,15 @@ namespace UnityEngine {
 			}
 			if (!type.IsDefined(typeof(System.SerializableAttribute), false) || type.Assembly == typeof(object).Assembly) return v;
 			var o = clone.Invoke(v, null);
-			foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(o, Map(f.GetValue(o), map));
+			Remap(o, map);
 			return o;
+		}
+
+		//Поля кода игры (до классов движка и System.Object)
+		static void Remap (object o, Dictionary<object, object> map) {
+			for (var t = o.GetType(); t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(o, Map(f.GetValue(o), map));
 		}
 
 		public static void Destroy (Object obj, float t = 0f) {
