@@ -70,10 +70,9 @@ public class CoreGame : MonoBehaviour {
 		ScoreText.text = playerController.Score.ToString();
 	}
 
-	//Данные меню и баннер
+	//Рекорд и баннер (деньги обновляет Update)
 	public void UpdateMainMenuData () {
 		BestText.text = PlayerPrefs.GetInt("BestScore", 0).ToString();
-		MoneyText.text = Money.ToString();
 		if (PlayerPrefs.GetInt("Ads", 0) == 1) {
 			GoogleAdMobManager.GetInstance().BannerHide();
 		} else if (curSTGame != StatusGame.Play) {
