@@ -36,7 +36,7 @@ public abstract class GameTest {
 	}
 
 	//Ведём шарик: в центре блока поворачиваем туда, где дорожка длиннее
-	protected static void Drive (Scene scene, float seconds) {
+	protected static void Drive (Scene scene, float seconds, Action eachFrame = null) {
 		Vector3 last = scene.Player.transform.position, dir = Vector3.right, decided = Vector3.one;
 		for (int i = 0; i < seconds / Scene.Frame && CoreGame.curSTGame == CoreGame.StatusGame.Play; i++) {
 			Vector3 p = scene.Player.transform.position;
@@ -51,6 +51,7 @@ public abstract class GameTest {
 			}
 			last = p;
 			scene.Run(Scene.Frame);
+			eachFrame?.Invoke();
 		}
 	}
 

@@ -67,10 +67,12 @@ public class PlayTests : GameTest {
 	public void EndlessPath_BlocksBehindDropAndReappearAhead () {
 		Scene scene = NewApp();
 		scene.Do("play");
-		Drive(scene, 70);
+		float portalBehind = 0;//Порталы ставятся только впереди, старые обрывы не получают их снова
+		Drive(scene, 70, () => scene.Map.Teleport.FindAll(t => t.Active).ForEach(t => portalBehind = System.Math.Max(portalBehind, scene.Player.GetDistOfZero - (t.transform.position.x + t.transform.position.z) / 2)));
 		Assert.Equal(CoreGame.StatusGame.Play, CoreGame.curSTGame);
 		float d = scene.Player.GetDistOfZero;
 		Assert.True(d > 150);
+		Assert.True(portalBehind < 20);
 		List<InfoBloc> placed = scene.Map.Bloc.FindAll(b => b.Active);
 		Assert.All(placed, b => Assert.True((b.transform.position.x + b.transform.position.z) / 2 > d - 7));
 		Assert.Contains(placed, b => (b.transform.position.x + b.transform.position.z) / 2 > d + 10);

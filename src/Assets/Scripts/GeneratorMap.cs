@@ -242,6 +242,7 @@ public class GeneratorMap: MonoBehaviour {
 				ListTeleport.Add(curtp);
 			}
 		}
+		ListAbyss.Clear();//Обработанные обрывы больше не нужны
 	}
 	//Проверка около точки для телепорта
 	bool [] getAroundTpBloc(Vector3 pos){
