@@ -4,8 +4,11 @@ using UnityEngine;
 using Xunit;
 
 public class ShopTests : GameTest {
+	//Оплаченная покупка: магазин держит её как купленную, пока игра её не израсходует
 	static void Paid (string sku) {
-		SA_Singleton<AndroidInAppPurchaseManager>.instance.dispatch("on_product_purchased", new BillingResult { isSuccess = true, purchase = new GooglePurchaseTemplate { SKU = sku } });
+		GooglePurchaseTemplate bought = new GooglePurchaseTemplate { SKU = sku };
+		SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.purchases.Add(bought);
+		SA_Singleton<AndroidInAppPurchaseManager>.instance.dispatch("on_product_purchased", new BillingResult { isSuccess = true, purchase = bought });
 	}
 
 	[Fact]
@@ -71,6 +74,7 @@ public class ShopTests : GameTest {
 		Assert.False(scene.Shop.listProduct[5].Bought);
 		Paid("purchase_800");
 		Assert.Equal(800, CoreGame.Money);
+		Assert.Empty(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.purchases);
 		Paid("remove_ad");
 		Assert.Equal(1, PlayerPrefs.GetInt("Ads"));
 		Paid("buy_all");

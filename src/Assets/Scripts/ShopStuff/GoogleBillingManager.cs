@@ -122,6 +122,9 @@ public class GoogleBillingManager : MonoBehaviour {
 		
 		if(result.isSuccess) {
 			OnProcessingPurchasedProduct(result.purchase);
+			if(result.purchase.SKU != PURCHAS_REMOVE_ADS && result.purchase.SKU != PURCHAS_BUY_ALL) {
+				consume(result.purchase.SKU);//Пакет монет расходуем, чтобы его можно было купить снова
+			}
 		}
 	}
 	
