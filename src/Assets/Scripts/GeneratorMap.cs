@@ -6,7 +6,7 @@ using System.Collections.Generic;
 //Система генерации уровня
 public class GeneratorMap: MonoBehaviour {
 
-	private const int MinimumBlocoBetweenAbyss = 30;//Изменять кол-во генерируемых блоков мождуу обрывами
+	private const int MinimumBlocBetweenAbyss = 30;//Изменять кол-во генерируемых блоков мождуу обрывами
 	private const float step = 2f;//Шаг между блоками
 	private const int widthLevel = 5;//Ширина уровня
 	
@@ -40,30 +40,30 @@ public class GeneratorMap: MonoBehaviour {
 	
 	public List<Vector3> ListBonusPos = new List<Vector3>(); // Лист размещений бонусов
 	
-	private int curBlocoBetweenAbyss;
+	private int curBlocBetweenAbyss;
 	
 
 	void Awake(){
 		myAddress = this;
 		myTransform = GetComponent<Transform>();
 		
-		CreateBloceBonus();
+		CreateBlocBonus();
 	}
 	//Создается пул блоков и бонусов
-	void CreateBloceBonus(){
+	void CreateBlocBonus(){
 		for (int i = 1; i < 10; i++) {
-			GameObject GOT1 =  Instantiate(BonusObject) as GameObject;//Создаем Бонус
-			GOT1.name = "Bonus_"+i;
-			GOT1.transform.parent = myTransform;
-			Bonus.Add(GOT1.GetComponent<InfoBonus>());
+			GameObject newBonus =  Instantiate(BonusObject);//Создаем Бонус
+			newBonus.name = "Bonus_"+i;
+			newBonus.transform.parent = myTransform;
+			Bonus.Add(newBonus.GetComponent<InfoBonus>());
 		}
 		Bonus.Add(BonusObject.GetComponent<InfoBonus>());
 		
 		for (int i = 1; i < 60; i++) {
-			GameObject GOT =  Instantiate(BlocObject) as GameObject;//Создаем блок
-			GOT.name = "Bloc_"+i;
-			GOT.transform.parent = myTransform;
-			Bloc.Add(GOT.GetComponent<InfoBloc>());
+			GameObject newBloc =  Instantiate(BlocObject);//Создаем блок
+			newBloc.name = "Bloc_"+i;
+			newBloc.transform.parent = myTransform;
+			Bloc.Add(newBloc.GetComponent<InfoBloc>());
 		}
 		Bloc.Add(BlocObject.GetComponent<InfoBloc>());
 	}
@@ -94,19 +94,19 @@ public class GeneratorMap: MonoBehaviour {
 
 
 		//Убираем блоки
-		foreach (InfoBloc OI in Bloc){
-			OI.Active = false;
+		foreach (InfoBloc bloc in Bloc){
+			bloc.Active = false;
 		}
 
 		//Убираем телепорты
-		foreach (TeleportCore OI in Teleport){
-			OI.Active = false;
+		foreach (TeleportCore teleport in Teleport){
+			teleport.Active = false;
 		}
 		
 				
 		//Убираем бонусы
-		foreach (InfoBonus OI in Bonus){
-			OI.Active = false;
+		foreach (InfoBonus bonus in Bonus){
+			bonus.Active = false;
 		}
 	
 		ListObjMapPos.Clear();
@@ -132,15 +132,14 @@ public class GeneratorMap: MonoBehaviour {
 		curGenerateOMP.AddRange( GenerateMap(ref EndPoint_2) );//Создаем карту со стороны второго конца
 		
 		
-		sortMapBloc ListCameObject = new sortMapBloc();
-		curGenerateOMP.Sort( ListCameObject );
+		sortMapBloc sortByDistance = new sortMapBloc();
+		curGenerateOMP.Sort( sortByDistance );
 		ListObjMapPos.AddRange(curGenerateOMP);//Добавить сгенерированный участок в карту
 		curGenerateOMP.Clear();//очищаем участок
 
-		sortAbyss ListAbyssSort = new sortAbyss();
-		ListAbyss.Sort( ListAbyssSort );
+		ListAbyss.Sort( new sortAbyss() );
 		
-		ListBonusPos.Sort( ListCameObject );
+		ListBonusPos.Sort( sortByDistance );
 		
 		
 		CopyingsOMP.Add (Vector3.zero);
@@ -175,16 +174,16 @@ public class GeneratorMap: MonoBehaviour {
 		Vector3 Cursor = endPoint.cursorPos;
 		int CursorMap = endPoint.cursorCenterMap;
 		
-		curBlocoBetweenAbyss = 0;
+		curBlocBetweenAbyss = 0;
 		
 		for (int i = 0; i < HowManyStartBloc; i++) {
 			//Создать блоки
 			if (!canAbyss()) {
-				if ((Random.Range (0,2) == 0 && CursorMap < 5) || CursorMap == -5) {
+				if ((Random.Range (0,2) == 0 && CursorMap < widthLevel) || CursorMap == -widthLevel) {
 					Cursor.x += step;
 					CursorMap++;
 				}else {
-					if (CursorMap > -5) {
+					if (CursorMap > -widthLevel) {
 						Cursor.z += step;
 						CursorMap--;
 					}
@@ -263,29 +262,29 @@ public class GeneratorMap: MonoBehaviour {
 		}
 		//Запись информации
 		char[] s = AroundTb.ToCharArray();			
-		bool[] Ntu = {false, false, false, false};
+		bool[] neighbours = {false, false, false, false};
 		if( s[1] == '1' ){
-			Ntu[0] = true;					
+			neighbours[0] = true;					
 		}
 		if( s[5] == '1' ){
-			Ntu[1] = true;					
+			neighbours[1] = true;					
 		}
 		if( s[7] == '1' ){
-			Ntu[2] = true;					
+			neighbours[2] = true;					
 		}
 		if( s[3] == '1' ){
-			Ntu[3] = true;					
+			neighbours[3] = true;					
 		}
 		
 		
-		return Ntu;
+		return neighbours;
 	}
 	
 	//Генерировать обрыв
 	bool canAbyss(){
-		curBlocoBetweenAbyss++;
-		if (curBlocoBetweenAbyss >= MinimumBlocoBetweenAbyss && Random.Range (0, 20) == 0) {
-			curBlocoBetweenAbyss = 0;
+		curBlocBetweenAbyss++;
+		if (curBlocBetweenAbyss >= MinimumBlocBetweenAbyss && Random.Range (0, 20) == 0) {
+			curBlocBetweenAbyss = 0;
 			return true;
 		} else {
 			return false; 
@@ -298,16 +297,16 @@ public class GeneratorMap: MonoBehaviour {
 		int PutCountObjMap = 0;
 		
 		for (int i=0; ; i++){
-			InfoBloc Ng = getBloc(); //Получить блок
-			if(Ng==null){
+			InfoBloc bloc = getBloc(); //Получить блок
+			if(bloc==null){
 				PutCountObjMap = i;
 				break;
 			}
-			Ng.Active = true;
-			Ng.transform.parent = myTransform;
-			Ng.transform.localPosition = ListObjMapPos[i];
+			bloc.Active = true;
+			bloc.transform.parent = myTransform;
+			bloc.transform.localPosition = ListObjMapPos[i];
 
-			Ng.Init( getTileBloc( ListObjMapPos[i] ) );
+			bloc.Init( getTileBloc( ListObjMapPos[i] ) );
 		}
 		
 		ListObjMapPos.RemoveRange(0, PutCountObjMap);//Убрать лишний блок
@@ -318,13 +317,13 @@ public class GeneratorMap: MonoBehaviour {
 		int countPop = 0;
 		
 		foreach (Teleport curPoi in ListTeleport){
-			TeleportCore Ng = getTeleport();
-			if (Ng == null)	{
+			TeleportCore teleport = getTeleport();
+			if (teleport == null)	{
 				break;
 			}
-			Ng.transform.localPosition = curPoi.startPos;
+			teleport.transform.localPosition = curPoi.startPos;
 			
-			Ng.Init( myTransform.position + curPoi.endPos, curPoi.startDir, curPoi.endDir);
+			teleport.Init( myTransform.position + curPoi.endPos, curPoi.startDir, curPoi.endDir);
 			countPop ++;
 		}
 		
@@ -339,13 +338,13 @@ public class GeneratorMap: MonoBehaviour {
 		int countPop = 0;
 		
 		for (int i=0; i<ListBonusPos.Count; i++){
-			InfoBonus Ng = getBonus();
-			if (Ng == null) {
+			InfoBonus bonus = getBonus();
+			if (bonus == null) {
 				break;
 			}
-			Ng.Active = true;
-			Ng.myTransform.parent = myTransform;
-			Ng.myTransform.localPosition = ListBonusPos[i];
+			bonus.Active = true;
+			bonus.myTransform.parent = myTransform;
+			bonus.myTransform.localPosition = ListBonusPos[i];
 			countPop ++;
 		}
 		ListBonusPos.RemoveRange(0, countPop);
@@ -407,21 +406,21 @@ public class GeneratorMap: MonoBehaviour {
 
 		TileBloc curtileBloc = dataBloc.ListTileBloc[ System.Convert.ToInt32(AroundTb, 2) ];
 		
-		bool[] Ntu = new bool[4];
+		bool[] border = new bool[4];
 		if( s[0] == '0' ){
-			Ntu[0] = true;					
+			border[0] = true;					
 		}
 		if( s[2] == '0' ){
-			Ntu[1] = true;					
+			border[1] = true;					
 		}
 		if( s[6] == '0' ){
-			Ntu[2] = false;					
+			border[2] = false;					
 		}
 		if( s[8] == '0' ){
-			Ntu[3] = true;					
+			border[3] = true;					
 		}
 		
-		curtileBloc.Border = Ntu;
+		curtileBloc.Border = border;
 		
 		return curtileBloc;
 	}
@@ -449,25 +448,25 @@ public class GeneratorMap: MonoBehaviour {
 		AroundTb = string.Empty;
 		AroundTb += s[1].ToString()+s[3]+s[5]+s[7];	
 	
-		TileBloc mydat = dataBloc.ListTileBloc[ System.Convert.ToInt32(AroundTb, 2) ];
+		TileBloc curtileBloc = dataBloc.ListTileBloc[ System.Convert.ToInt32(AroundTb, 2) ];
 		
-		bool[] Ntu = new bool[4];
+		bool[] border = new bool[4];
 		if( s[0] == '0' ){
-			Ntu[0] = true;					
+			border[0] = true;					
 		}
 		if( s[2] == '0' ){
-			Ntu[1] = true;					
+			border[1] = true;					
 		}
 		if( s[6] == '0' ){
-			Ntu[2] = true;					
+			border[2] = true;					
 		}
 		if( s[8] == '0' ){
-			Ntu[3] = true;					
+			border[3] = true;					
 		}
 		
-		mydat.Border = Ntu;
+		curtileBloc.Border = border;
 		
-		return mydat;
+		return curtileBloc;
 	}
 	
 	//Получить свободный блок
