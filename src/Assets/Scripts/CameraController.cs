@@ -25,7 +25,7 @@ public class CameraController : MonoBehaviour {
 	}
 
 	//Телепорт: не прыгаем, а догоняем
-	public void Teleeed (float distance) {
+	public void Teleported (float distance) {
 		lag += distance * 0.7071f;//путь по диагонали
 	}
 

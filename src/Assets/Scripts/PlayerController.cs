@@ -21,7 +21,7 @@ public class colorChange{
 	private Color BackgroundColor = Color.white;
 	private bool LerpBackground;
 	private int currentIdBackground;
-	public void rest(){
+	public void reset(){
 		LerpColor = true;
 		nextIdColor = 0;
 		CounterColor = 0;
@@ -71,7 +71,7 @@ public class colorChange{
 public class PlayerController : MonoBehaviour {
 	Rigidbody rigidBody;
 	bool Move;
-	int coundGround;
+	int countGround;
 	public float Speed = 5;
 	Transform myTransform;
 	[HideInInspector]
@@ -116,7 +116,7 @@ public class PlayerController : MonoBehaviour {
 		Money = 0;
 		myTransform.position = new Vector3 (0, 0.49f, 0);
 		Dir = Vector3.right;
-		ColorChangeMap.rest ();
+		ColorChangeMap.reset ();
 	}
 
 	public void startGame(){
@@ -128,7 +128,7 @@ public class PlayerController : MonoBehaviour {
 	}
 	void FixedUpdate () {
 		if (Move) {
-			if(coundGround != 0){
+			if(countGround != 0){
 				myTransform.position += Dir * Speed * Time.deltaTime;
 			}else if(CoreGame.curSTGame != CoreGame.StatusGame.GamesOver){
 				AudioCore.myAddress.PlaySound(AudioCore.TypeSound.GameOver);
@@ -147,10 +147,10 @@ public class PlayerController : MonoBehaviour {
 	CameraController cameraController;
 
 	void OnCollisionEnter(){
-		coundGround++;
+		countGround++;
 	}
 	void OnCollisionExit(Collision collisionInfo){
-		coundGround--;
+		countGround--;
 	}
 	public GameObject ObjectFace;
 	public void AmendPlayer(GameObject obj){
@@ -171,10 +171,10 @@ public class PlayerController : MonoBehaviour {
 			}
 			AudioCore.myAddress.PlaySound(AudioCore.TypeSound.CrystalUp);
 		} else if (other.transform.tag == "Teleport") {
-			Vector3 TCC = other.GetComponent<TeleportCore>().EndTeleport.position;
-			TCC.y = myTransform.position.y;
-			cameraController.Teleeed(Vector3.Distance(myTransform.position,TCC));
-			myTransform.position = TCC;
+			Vector3 endPos = other.GetComponent<TeleportCore>().EndTeleport.position;
+			endPos.y = myTransform.position.y;
+			cameraController.Teleported(Vector3.Distance(myTransform.position,endPos));
+			myTransform.position = endPos;
 			other.SendMessage("startTeleportation");
 			if(other.GetComponent<TeleportCore>().Dir == 1){
 				Dir = Vector3.right;
