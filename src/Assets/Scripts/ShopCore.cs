@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 
-public class DinoComparer : IComparer<SopProduct> {
+public class ProductCostComparer : IComparer<SopProduct> {
 
 	public int Compare(SopProduct x, SopProduct y)
 	{
@@ -55,7 +55,7 @@ public class ShopCore : MonoBehaviour {
 		BonusProductInit ();
 
 		if (PlayerPrefs.HasKey ("ProductSave")) {
-			LaadShop ();
+			LoadShop ();
 		} else {
 			activProduct(PlayerPrefs.GetInt("curActivProduct",0));
 			
@@ -79,8 +79,7 @@ public class ShopCore : MonoBehaviour {
 		listProduct.RemoveAt (listProduct.Count-2);
 		listProduct.RemoveAt (listProduct.Count-1);
 
-		DinoComparer comparer = new DinoComparer ();
-		listProduct.Sort (comparer);
+		listProduct.Sort (new ProductCostComparer ());
 
 		List <SopProduct> newList = new List<SopProduct>();
 		newList.Add (segProduct [0]);
@@ -152,10 +151,10 @@ public class ShopCore : MonoBehaviour {
 		listProduct[listProduct.Count-4].Bought = true;
 	}
 
-	void LaadShop(){
+	void LoadShop(){
 		listProduct[0].Bought = true;
 		for (int i = 0; i < listProduct.Count; i++) {
-			if(getLaadData(i)){
+			if(getLoadData(i)){
 				listProduct[i].Bought = true;
 			}
 			listProduct[i].Init(i);
@@ -166,14 +165,14 @@ public class ShopCore : MonoBehaviour {
 
 
 	int[] loadData;
-	bool getLaadData(int id){
+	bool getLoadData(int id){
 		if (loadData == null) {
 			loadData = new int[64];
-			int i1 = 0;
-			foreach(string i2 in PlayerPrefs.GetString("ProductSave").Split('|')){
-				if(i2 != string.Empty){
-					loadData[i1] = System.Convert.ToInt32(i2);
-					i1++;
+			int idProduct = 0;
+			foreach(string bought in PlayerPrefs.GetString("ProductSave").Split('|')){
+				if(bought != string.Empty){
+					loadData[idProduct] = System.Convert.ToInt32(bought);
+					idProduct++;
 				}
 			}
 		}
@@ -186,18 +185,18 @@ public class ShopCore : MonoBehaviour {
 	void SaveShop(){
 		print (1);
 		PlayerPrefs.SetInt ("curActivProduct",curActivProduct);
-		string LaadShopData = string.Empty;
+		string ShopData = string.Empty;
 		foreach (SopProduct pd in listProduct) {
 			
 
 			if (pd.Bought) {
-				LaadShopData += "1";
+				ShopData += "1";
 			} else {
-				LaadShopData += "0";
+				ShopData += "0";
 			}
-			LaadShopData += "|";
+			ShopData += "|";
 		}
-		PlayerPrefs.SetString ("ProductSave", LaadShopData);
+		PlayerPrefs.SetString ("ProductSave", ShopData);
 	}
 
 	void activProduct(int idP){
