@@ -46,7 +46,7 @@ public class InfoBloc : MonoBehaviour {
 	Color colorTileSprite = Color.white;//Цвет
 
 
-	bool ObjectDestroy; // Разрушаем объект или нет
+	bool Destroying; // Разрушаем объект или нет
 
 	
 
@@ -59,7 +59,7 @@ public class InfoBloc : MonoBehaviour {
 	
 	void FixedUpdate () {
 		if (Active)	{
-			if(ObjectDestroy){
+			if(Destroying){
 				myTransform.position +=Vector3.down*5f*Time.deltaTime;
 				colorTileSprite.a -= 0.05f;
 				TileSprite.color = colorTileSprite;
@@ -74,14 +74,14 @@ public class InfoBloc : MonoBehaviour {
 
 	//Перемещаем блок в исходную позицию
 	void RemoveBloc(){
-		ObjectDestroy = false;
+		Destroying = false;
 		Active = false;
 		myTransform.position = new Vector3( 20f, 0f, -20f );
 	}
 	
 	public void Init(TileBloc tb){
 
-		ObjectDestroy = false;
+		Destroying = false;
 	
 		curListTileBloc = tb;
 			
@@ -98,7 +98,7 @@ public class InfoBloc : MonoBehaviour {
 	}
 	
 	public void DestroyObject(){
-		ObjectDestroy = true;	
+		Destroying = true;	
 	}
 
 }

@@ -24,9 +24,9 @@ public class OpenStore : MonoBehaviour {
 		canvasRenderer.SetAlpha (mask);
 	}
 	public void Open(){
-		showRoutine = StartCoroutine (showStorew());
+		showRoutine = StartCoroutine (showStore());
 	}
-	IEnumerator showStorew(){
+	IEnumerator showStore(){
 		while (colorSR.a < 1) {
 			yield return new WaitForSeconds (0.05f);
 			colorSR.a += 0.1f;

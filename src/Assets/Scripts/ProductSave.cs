@@ -29,8 +29,8 @@ public class SopProduct{
 		}
 	}
 
-	public void Active(bool ac){
-		aciv = ac;
+	public void Active(bool active){
+		aciv = active;
 		productButton.Active.SetActive(aciv);
 	}
 }
@@ -95,8 +95,8 @@ public class BonusProduct{
 		return true;
 	}
 	bool GetApplicationInstalled(string bundleID) {
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 		
 		AndroidJavaObject launchIntent = null;

@@ -17,7 +17,7 @@ public class TeleportationMove : MonoBehaviour {
 
 	void FixedUpdate () {
 		transform.position +=  dir * speed * Time.deltaTime;
-		dist += 1*speed * Time.deltaTime;
+		dist += speed * Time.deltaTime;
 		if (dist >= 2) {
 			dist = 0;
 			if(dir == Vector3.forward){
