@@ -55,12 +55,12 @@ public class TeleportCore : MonoBehaviour {
 		if(dirStart == 1){
 			StartTeleport.eulerAngles = new Vector3(0,90,0);
 		}else{
-			StartTeleport.eulerAngles = new Vector3(0,0,0);
+			StartTeleport.eulerAngles = Vector3.zero;
 		}
 		if(dirEnd == 1){
 			EndTeleport.eulerAngles = new Vector3(0,90,0);
 		}else{
-			EndTeleport.eulerAngles = new Vector3(0,0,0);
+			EndTeleport.eulerAngles = Vector3.zero;
 		}
 		
 		
